@@ -1,0 +1,34 @@
+using UnityEngine;
+
+using PlayFab;
+using PlayFab.ClientModels;
+
+
+public class FPSDisplay : MonoBehaviour
+{
+    float deltaTime = 0.0f;
+
+    void Update()
+    {
+        // Moves a tenth of the way toward each new frame time, so the shown value smooths out
+        // spikes instead of flickering.
+        deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+    }
+
+    void OnGUI()
+    {
+        int w = Screen.width, h = Screen.height;
+
+        GUIStyle style = new GUIStyle();
+
+        Rect rect = new Rect(0, 0, w, h);
+        style.alignment = TextAnchor.MiddleCenter;
+        // Text height is 5% of screen height, for example 54 px on a 1080 px screen.
+        style.fontSize = h * 5 / 100;
+        style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        float msec = deltaTime * 1000.0f;
+        float fps = 1.0f / deltaTime;
+        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+        GUI.Label(rect, text, style);
+    }
+}
