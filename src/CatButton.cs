@@ -18,6 +18,7 @@ public class CatButton : MonoBehaviour {
     private CatData cd;
 
     void Start () {
+        Init (catID);
     }
 
     void Update () {

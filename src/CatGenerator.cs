@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon.StructWrapping;
-using ExitGames.Client.Photon;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CatGenerator : MonoBehaviour

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using ExitGames.Client.Photon.StructWrapping;
-using ExitGames.Client.Photon;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class CoinGenerator : MonoBehaviour

@@ -91,6 +91,12 @@ public class DefenseBattleControl : MonoBehaviour {
 		}
 	}
 
+	public void DefenseStageClear(){
+		DefenseGameData dg = DataClass.Instance.userData.defenseGameData;
+		dg.StageNum = dg.StageNum + 1;
+		dg.EnemyRemainHP = DataClass.Instance.appData.GetDefenseEnemyHP(dg.StageNum);
+	}
+
 	public void HitMechaMouse(double pow, bool cri){
 		// Hits that arrive while not attacking are dropped, so cannon balls still in flight after
 		// a stop do no damage.

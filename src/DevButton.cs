@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine.Events;
 
 public class DevButton : MonoBehaviour {
     public DCTab interactTab;

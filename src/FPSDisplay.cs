@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using PlayFab;
-using PlayFab.ClientModels;
 
 
 public class FPSDisplay : MonoBehaviour

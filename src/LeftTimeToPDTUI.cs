@@ -56,11 +56,11 @@ public class LeftTimeToPDTUI : MonoBehaviour
             // Over an hour shows h:mm:ss, otherwise mm:ss.
             if(left > 3600)
             {
-                leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt(left / 3600), Mathf.FloorToInt(left / 60) % 60, left % 60);
+                leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt(left / 3600), Mathf.FloorToInt(left / 60) % 60, Mathf.FloorToInt(left) % 60);
             }
             else
             {
-                leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(left / 60) % 60, left % 60);
+                leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(left / 60) % 60, Mathf.FloorToInt(left) % 60);
             }
             // 21600 s left gives (86400 - 21600) / 86400 = 0.75.
             leftTimeGauge.localScale = new Vector3((fullTimeOf24 - left) / fullTimeOf24, 1, 1);

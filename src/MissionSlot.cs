@@ -2,7 +2,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using RDG;
 
 /// <summary>
 /// Shows one achievement's progress and pays its reward. The entity is resolved from achieveId and

@@ -3,7 +3,6 @@ using System;
 
 using UnityEngine.UI;
 
-using RDG;
 
 /// <summary>
 /// Quest row. Level 0 shows the start button, a grey icon and no clock. Level 1 and above shows

@@ -1,0 +1,89 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The host's part: builds the scene as Unity would load it, then reads commands from standard
+// input until it ends:
+//   wait S                  runs S seconds of frames
+//   press PATH METHOD [ARG] SendMessage(METHOD[, ARG]) to the object at PATH, as a button would
+//   tap X Y                 a mouse press and release at screen point X,Y
+//   show [PATH]             prints the active Texts and objects under PATH (the whole scene without)
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+Application.isEditor = true;
+Scene.Build();
+Host.Frame();
+
+string line;
+while ((line = Console.ReadLine()) != null)
+{
+    string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (words.Length == 0)
+        continue;
+    if (!Run(words))
+        Console.WriteLine("?");
+}
+
+static bool Run(string[] words)
+{
+    float x, y;
+    switch (words[0])
+    {
+        case "wait":
+            if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+                return false;
+            Host.Run(x);
+            return true;
+        case "press":
+            if (words.Length < 3 || words.Length > 4)
+                return false;
+            GameObject target = Host.Find(words[1]);
+            if (target == null)
+                return false;
+            if (words.Length == 4)
+                target.SendMessage(words[2], words[3]);
+            else
+                target.SendMessage(words[2]);
+            return true;
+        case "tap":
+            if (words.Length != 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                return false;
+            Host.SetMouse(new Vector3(x, y, 0), true);
+            Host.Frame();
+            Host.SetMouse(new Vector3(x, y, 0), false);
+            Host.Frame();
+            return true;
+        case "show":
+            if (words.Length > 2)
+                return false;
+            if (words.Length == 2)
+            {
+                GameObject root = Host.Find(words[1]);
+                if (root == null)
+                    return false;
+                Show(root, words[1]);
+            }
+            else
+            {
+                foreach (GameObject obj in Host.Roots)
+                    Show(obj, obj.name);
+            }
+            return true;
+    }
+    return false;
+}
+
+static void Show(GameObject obj, string path)
+{
+    if (!obj.activeSelf)
+        return;
+    Text text = obj.GetComponent<Text>();
+    Console.WriteLine(text != null ? path + ": " + text.text : path);
+    for (int i = 0; i < obj.transform.childCount; i++)
+    {
+        Transform child = obj.transform.GetChild(i);
+        Show(child.gameObject, path + "/" + child.name);
+    }
+}

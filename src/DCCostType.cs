@@ -1,0 +1,7 @@
+public enum DCCostType
+{
+    coin,
+    cat,
+    gem,
+    leaf
+}

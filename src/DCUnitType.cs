@@ -1,0 +1,6 @@
+public enum DCUnitType
+{
+    none,
+    perSec,
+    percent
+}

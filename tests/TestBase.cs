@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty scene: the engine stand-in's state and the game's statics are
+/// reset, as a fresh start of the game would have them.
+/// </summary>
+public abstract class TestBase
+{
+    protected TestBase()
+    {
+        Host.Reset();
+        foreach (Type type in typeof(GameControl).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition || type.IsDefined(typeof(CompilerGeneratedAttribute)))
+                continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+        }
+        BoostState.albaR = 1;
+        BoostState.firstAttackForce = 1;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Application.isEditor = true;
+    }
+
+    /// <summary>
+    /// The example's scene, as the program builds it, and its first frame.
+    /// </summary>
+    protected static void BuildScene()
+    {
+        Scene.Build();
+        Host.Frame();
+    }
+}
