@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -22,6 +23,8 @@ namespace UnityEngine
         internal static readonly List<Component> s_Components = new List<Component>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        // Objects made out of the scene (prefabs, Resources): destroyed by Reset.
+        static readonly List<GameObject> s_Detached = new List<GameObject>();
         static readonly List<GameObject> s_DestroyedObjects = new List<GameObject>();
         static readonly List<Component> s_DestroyedComponents = new List<Component>();
         static double s_FixedAccumulator;
@@ -43,6 +46,35 @@ namespace UnityEngine
                 s_Roots.Add(go);
                 s_Components.Add(t);
             }
+            else s_Detached.Add(go);
+        }
+
+        /// <summary>Moves a hierarchy into or out of the running scene (parented under a scene object or a prefab).</summary>
+        internal static void SetInScene(GameObject go, bool inScene)
+        {
+            if (go.m_InScene == inScene) return;
+            go.m_InScene = inScene;
+            if (inScene)
+            {
+                s_Detached.Remove(go);
+                s_Objects.Add(go);
+                foreach (var c in go.m_Components)
+                {
+                    s_Components.Add(c);
+                    if (c is MonoBehaviour mb) s_Behaviours.Add(mb);
+                }
+            }
+            else
+            {
+                s_Detached.Add(go);
+                s_Objects.Remove(go);
+                foreach (var c in go.m_Components)
+                {
+                    s_Components.Remove(c);
+                    if (c is MonoBehaviour mb) s_Behaviours.Remove(mb);
+                }
+            }
+            foreach (var child in go.m_Transform.m_Children) SetInScene(child.m_GameObject, inScene);
         }
 
         static bool NeedsRect(Type t) => typeof(UI.Graphic).IsAssignableFrom(t) || typeof(UI.ScrollRect).IsAssignableFrom(t);
@@ -236,7 +268,7 @@ namespace UnityEngine
         }
 
         static bool Runs(MonoBehaviour mb)
-            => !mb.m_Destroyed && !mb.m_Destroying && mb.m_Enabled && mb.m_Awoken && mb.m_GameObject.activeInHierarchy;
+            => !mb.m_Destroyed && !mb.m_Destroying && mb.m_Enabled && mb.m_Awoken && mb.m_GameObject.m_InScene && mb.m_GameObject.activeInHierarchy;
 
         // ---------- destroy ----------
 
@@ -451,13 +483,14 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var go in s_Objects)
+            foreach (var go in s_Objects.Concat(s_Detached))
             {
                 go.m_Destroyed = true;
                 foreach (var c in go.m_Components) c.m_Destroyed = true;
             }
             foreach (var co in s_Coroutines) co.m_Done = true;
             s_Objects.Clear();
+            s_Detached.Clear();
             s_Roots.Clear();
             s_Components.Clear();
             s_Behaviours.Clear();
@@ -623,6 +656,7 @@ namespace UnityEngine
 
         internal static GameObject Build(string name, Transform parent, bool inScene, Type[] components)
         {
+            if (parent is not null) inScene = parent.m_GameObject.m_InScene;
             var go = new GameObject(name, inScene, true);
             if (inScene) go.m_ActiveSelf = false;
             if (parent is not null) Reparent(go.m_Transform, parent);

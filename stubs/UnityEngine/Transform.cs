@@ -85,18 +85,19 @@ namespace UnityEngine
             for (var t = p; t != null; t = t.m_Parent)
                 if (ReferenceEquals(t, this)) { Debug.LogError("SetParent: a transform can't be its own ancestor"); return; }
             var go = m_GameObject;
-            bool before = go.activeInHierarchy;
+            bool before = go.m_InScene && go.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             Engine.Reparent(this, p);
+            if (p is not null) Engine.SetInScene(go, p.m_GameObject.m_InScene);
             if (worldPositionStays)
             {
                 position = pos;
                 m_LocalScale = m_Parent == null ? scale : Divide(scale, m_Parent.lossyScale);
                 rotation = rot;
             }
-            bool after = go.activeInHierarchy;
-            if (before != after && go.m_InScene && !go.m_Destroying)
+            bool after = go.m_InScene && go.activeInHierarchy;
+            if (before != after && !go.m_Destroying)
             {
                 if (after) Engine.Activate(go);
                 else Engine.Deactivate(go);
