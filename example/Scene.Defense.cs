@@ -20,7 +20,7 @@ public static partial class Scene
 
         MechaMouseInfo mouse = Host.Prefab<MechaMouseInfo>("mechaMouse");
         mouse.gameObject.AddComponent<Animator>();
-        mouse.moveSpeed = 0.8f;
+        mouse.moveSpeed = 0.1f;
         mouse.expoFxPrefab = Fx(mouse.expoFxPrefab, "expoFx");
         mouse.targetArea = Host.Prefab("targetArea", typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
         mouse.targetArea.transform.SetParent(mouse.transform, false);
@@ -40,7 +40,7 @@ public static partial class Scene
         // The HP bar and the countdown show during a defense battle only.
         DefenseGameUI gameUI = Host.Build<DefenseGameUI>("DefenseGameUI", root);
         DefenseLefTimeCountUI countUI = Host.Build<DefenseLefTimeCountUI>("DefenseLefTimeCountUI", gameUI.transform);
-        countUI.defenseTime = 30f;
+        countUI.defenseTime = 150f;
         gameUI.gameObject.SetActive(false);
 
         GameObject finalUI = Host.Build("DefenseFinalUI", solo.transform, typeof(DefenseFinalUI), typeof(BackToMainEvent));

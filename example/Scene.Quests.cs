@@ -77,7 +77,7 @@ public static partial class Scene
         // dev001: flat cats a second (houses row 1); dev002: cat production %, max 3; dev003:
         // quest reward %, shown once dev002 is maxed.
         AddDev("dev001", DCEffectType.cat, 1, 1, 100, "", new DCDoubleCost(DCCostType.coin, 10) { addBase = 5 });
-        AddDev("dev002", DCEffectType.catPer, 10, 5, 3, "", new DCDoubleCost(DCCostType.coin, 100) { powBase = 2 });
+        AddDev("dev002", DCEffectType.catPer, 25, 25, 3, "", new DCDoubleCost(DCCostType.coin, 100) { powBase = 2 });
         AddDev("dev003", DCEffectType.albaRewardPer, 5, 5, 10, "dev002", new DCDoubleCost(DCCostType.coin, 200));
 
         DevButton row = Host.Prefab<DevButton>("devButton");
@@ -133,7 +133,13 @@ public static partial class Scene
 
         Transform menu = Host.Build("CatMenu", null).transform;
         foreach (string id in new[] { "cat001", "cat002", "cat003" })
-            Host.Build<CatButton>(id, menu).catID = id;
+        {
+            CatButton row = Host.Build<CatButton>(id, menu);
+            row.catID = id;
+            row.nextEf.transform.SetParent(row.getBtn.transform);
+            row.needCoin.transform.SetParent(row.getBtn.transform);
+            row.needCoin2.transform.SetParent(row.activeBtn.transform);
+        }
     }
 
     /// <summary>

@@ -15,11 +15,9 @@ public class CannonInfo : MonoBehaviour {
 
 	[HideInNormalInspector]
 	public bool isEnemy;
-	[HideInNormalInspector]
-	public int grade;
-	[HideInNormalInspector]
-	public int lev;
 
+	int grade;
+	int lev;
 	double hp;
 	int state;
 	CannonFx cannonFx;
@@ -41,7 +39,7 @@ public class CannonInfo : MonoBehaviour {
 		this.lev = lev;
 		isEnemy = false;
 		state = 0;
-		hp = GetMaxHP();
+		hp = GetATK() * 5;
 		if(buildAnim && cannonFx != null)
 			cannonFx.BuildFx();
 	}
@@ -52,7 +50,7 @@ public class CannonInfo : MonoBehaviour {
 		this.grade = grade;
 		this.lev = lev;
 		if(state != 1)
-			hp = GetMaxHP();
+			hp = GetATK() * 5;
 		// CannonManager re-levels every cannon, so only the changed ones pop an effect.
 		if(cannonFx == null)
 			return;
@@ -64,10 +62,6 @@ public class CannonInfo : MonoBehaviour {
 
 	public double GetATK() {
 		return 10.0 * (grade + 1) * (lev + 1);
-	}
-
-	public double GetMaxHP() {
-		return GetATK() * 5;
 	}
 
 	public double GetHP() {

@@ -29,12 +29,12 @@ public class DCAchievementEntity
     }
 
     /// <summary>
-    /// Sets the progress. Reaching the goal completes it once: isComplete, lastCompleteDay = now,
-    /// and the manager's OnAchieveComplete with its name.
+    /// Sets the progress, held at most at the goal. Reaching the goal completes it once: isComplete,
+    /// lastCompleteDay = now, and the manager's OnAchieveComplete with its name.
     /// </summary>
     public void SetStep(double step)
     {
-        currentStep = step;
+        currentStep = System.Math.Min(step, original.GetGoalStep());
         bool completedNow = false;
         if (!isComplete && currentStep >= original.GetGoalStep())
         {

@@ -64,7 +64,7 @@ public class DevButton : MonoBehaviour {
             fingerObj = PrefabProvider.Instance.InstancePrefab ("tipFinger", null, this.gameObject);
             fingerObj.transform.localPosition = new Vector3 (164, 10);
         }
-        else if (fingerObj != null) {
+        else if (count != 1 && fingerObj != null) {
             GameObject.Destroy (fingerObj);
         }
     }

@@ -24,7 +24,7 @@ public class PhysicalDragThreshold : MonoBehaviour
         if (eventSystem != null)
         {
             // Screen.dpi is dots per inch, so cm is divided by 2.54; e.g. 0.5 cm at 320 dpi gives
-            // 63 pixels. A dpi of 0 gives a threshold of 0.
+            // 62 pixels (62.99, cut). A dpi of 0 gives a threshold of 0.
             eventSystem.pixelDragThreshold = (int)(dragThresholdCM * Screen.dpi / inchToCm);
         }
     }

@@ -25,7 +25,7 @@ public class DefenseTests : TestBase
     }
 
     [Fact]
-    public void DefenseBattleClearsStagesUntilTheMouseWalksPastTheEndLine()
+    public void DefenseBattleFiresAtTheWalkingMouseAndClearsTheStage()
     {
         BuildScene();
         GameObject mark = Host.Find("Defense/DefenseButton/getMarkObj");
@@ -44,12 +44,13 @@ public class DefenseTests : TestBase
         Assert.True(mouse.isAlive);
         Assert.Equal(1000.0, Dg.EnemyRemainHP);
         float startX = mouse.transform.position.x;
-        Host.Run(2f);
+        Host.Run(2.5f);
         Assert.True(mouse.transform.position.x < startX);
         // The cannons fire at it: the HP text and the gauge follow.
         Assert.True(Dg.EnemyRemainHP < 1000.0);
         Assert.Equal(Dg.EnemyRemainHP.SizedString(5) + "/1000",
             Host.Find("Defense/DefenseGameUI/hpText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal((float)(Dg.EnemyRemainHP / 1000), Host.Find("Defense/DefenseGameUI/gauge").transform.localScale.x, 4);
 
         Battle.HitMechaMouse(1000000, false);
         Assert.Equal("defenseClear", GameControl.Instance.fsm.ActiveStateName);
@@ -57,25 +58,6 @@ public class DefenseTests : TestBase
         Assert.Equal(2000.0, Dg.EnemyRemainHP);
         Assert.Equal(1.0, DCAchievementManager.Instance.GetAchieveEntityByName("achvDef-01").currentStep);
         Assert.True(Mouse().isAlive);
-
-        // Left to walk, the next mouse crosses the end line.
-        Battle.DefenseFireStop();
-        Host.Run(40f);
-        Assert.Equal("defenseOver", GameControl.Instance.fsm.ActiveStateName);
-        Assert.False(Battle.IsBattle);
-        Assert.Empty(CannonManager.defenseCannonList);
-        Assert.Null(Mouse());
-        GameObject final = Host.Find("Defense/SoloMain/DefenseFinalUI");
-        Assert.True(final.activeSelf);
-        Assert.Equal(string.Format(Localization.Get("defenseEndDesc"), 300),
-            final.GetComponent<DefenseFinalUI>().endText.text);
-        Assert.True(Host.Find("Defense/DefenseGameUI/bgObj").activeSelf);
-
-        final.SendMessage("BackEvent");
-        Assert.Equal("main", GameControl.Instance.fsm.ActiveStateName);
-        Assert.False(Host.Find("Defense/DefenseGameUI").activeSelf);
-        Assert.True(Host.Find("Defense/DefenseButton").activeSelf);
-        Assert.False(mark.activeSelf);
     }
 
     [Fact]
@@ -124,16 +106,29 @@ public class DefenseTests : TestBase
     }
 
     [Fact]
-    public void GameOverAtTheEndLine()
+    public void GameOverAtTheEndLineShowsTheEndScreen()
     {
         StartDefense();
-        Battle.DefenseFireStop();
         Host.Run(1f);
         Assert.Equal("defenseStart", GameControl.Instance.fsm.ActiveStateName);
-        Host.Run(40f);
+        Mouse().moveSpeed = 2f;
+        Host.Run(8f);
         Assert.Equal("defenseOver", GameControl.Instance.fsm.ActiveStateName);
         Assert.Equal(0, Dg.StageNum);
-        Assert.True(Host.Find("Defense/SoloMain/DefenseFinalUI").activeSelf);
+        Assert.False(Battle.IsBattle);
+        Assert.Empty(CannonManager.defenseCannonList);
+        Assert.Null(Mouse());
+        GameObject final = Host.Find("Defense/SoloMain/DefenseFinalUI");
+        Assert.True(final.activeSelf);
+        Assert.Equal(string.Format(Localization.Get("defenseEndDesc"), 300), final.GetComponent<DefenseFinalUI>().endText.text);
+        Assert.Contains("300", final.GetComponent<DefenseFinalUI>().endText.text);
+        Assert.True(Host.Find("Defense/DefenseGameUI/bgObj").activeSelf);
+
+        final.SendMessage("BackEvent");
+        Assert.Equal("main", GameControl.Instance.fsm.ActiveStateName);
+        Assert.False(Host.Find("Defense/DefenseGameUI").activeSelf);
+        Assert.True(Host.Find("Defense/DefenseButton").activeSelf);
+        Assert.False(Host.Find("Defense/DefenseButton/getMarkObj").activeSelf);
     }
 
     [Fact]
@@ -152,7 +147,6 @@ public class DefenseTests : TestBase
         Assert.Equal("defenseStart", GameControl.Instance.fsm.ActiveStateName);
 
         // The mouse still falls, but the next stage does not start firing.
-        Battle.isAttack = true;
         Battle.HitMechaMouse(1000000, false);
         Assert.Equal("defenseOver", GameControl.Instance.fsm.ActiveStateName);
         Assert.Equal(1, Dg.StageNum);
