@@ -23,6 +23,7 @@ public static partial class Scene
         provider.prefabs = new List<GameObject>();
 
         ToasterMessage toaster = Host.Build<ToasterMessage>("ToasterMessage");
+        UnityEngine.Object.Destroy(toaster.msgPrefab);
         toaster.msgPrefab = Host.Prefab<MsgSimpleText>("toast").gameObject;
         Host.Build<SettingData>("SettingData");
         Host.Build<ScoreUpload>("ScoreUpload");
