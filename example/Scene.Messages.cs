@@ -28,7 +28,6 @@ public static partial class Scene
         Host.Build<SettingData>("SettingData");
         Host.Build<ScoreUpload>("ScoreUpload");
         Host.Build<SocialManager>("SocialManager");
-        Host.Build<DebugPanel>("DebugPanel");
 
         Host.Build<FPSDisplay>("FPSDisplay");
         GCCollect gc = Host.Build<GCCollect>("GCCollect");
@@ -173,37 +172,5 @@ public static partial class Scene
         foreach (string tab in new[] { "progress", "getReward", "done" })
             Host.Build(tab, slot.progressTab.transform);
         return slot;
-    }
-}
-
-/// <summary>
-/// The example's debug panel (the host's, not the game's): stands in for progress the example's
-/// few commands can't reach: the tutorial's tip count, a saved defense stage, a setting changed on
-/// the settings screen, and a returning player's saved scores.
-/// </summary>
-public class DebugPanel : MonoBehaviour
-{
-    public void TipCount(int count)
-    {
-        DataClass.Instance.userData.tipCount = count;
-        DCAchievementManager.Instance.OnAchieveUIUpdate.doAction();
-    }
-
-    public void DefenseStage(int stage)
-    {
-        DataClass.Instance.userData.defenseGameData.StageNum = stage;
-    }
-
-    public void Setting(string key)
-    {
-        SettingData.Instance.OnSettingChange.doAction(key);
-    }
-
-    public void SavedScores(int score)
-    {
-        UserData userData = DataClass.Instance.userData;
-        userData.realConquestCount = score;
-        userData.todayConquestScore = score / 10;
-        userData.missionCompleteCount = score / 100;
     }
 }

@@ -10,8 +10,9 @@ using Object = UnityEngine.Object;
 public static partial class Scene
 {
     /// <summary>
-    /// What a loaded save or the tutorial would set, for the commands: `press Save AddCat 100`,
-    /// `press Save TipCount 4`, `press Save Level treasureA004=1`.
+    /// What a loaded save, the tutorial or the settings screen would set, for the commands:
+    /// `press Save AddCat 100`, `press Save TipCount 4`, `press Save Level treasureA004=1`,
+    /// `press Save DefenseStage 5`, `press Save Setting autoBattleTimer`, `press Save SavedScores 12345`.
     /// </summary>
     public class Save : MonoBehaviour
     {
@@ -20,7 +21,21 @@ public static partial class Scene
         void AddCoin(string n) { ud.AddCost(new DCDoubleCost(DCCostType.coin, double.Parse(n))); }
         void AddCat(string n) { ud.AddCost(new DCDoubleCost(DCCostType.cat, double.Parse(n))); }
         void AddGem(string n) { ud.AddCost(new DCDoubleCost(DCCostType.gem, double.Parse(n))); }
-        void TipCount(string n) { ud.tipCount = int.Parse(n); }
+        void TipCount(string n)
+        {
+            ud.tipCount = int.Parse(n);
+            DCAchievementManager.Instance.OnAchieveUIUpdate.doAction();
+        }
+
+        void DefenseStage(string n) { ud.defenseGameData.StageNum = int.Parse(n); }
+        void Setting(string key) { SettingData.Instance.OnSettingChange.doAction(key); }
+
+        void SavedScores(string n)
+        {
+            ud.realConquestCount = int.Parse(n);
+            ud.todayConquestScore = ud.realConquestCount / 10;
+            ud.missionCompleteCount = ud.realConquestCount / 100;
+        }
 
         void TipSubCount(string n)
         {

@@ -26,8 +26,7 @@ public class CannonKingData : MonoBehaviour
 
     private void Awake()
     {
-        // An entry with no id (an empty reference) is not registered.
-        if (!StartFlag.isStart || string.IsNullOrEmpty(id)) return;
+        if (!StartFlag.isStart) return;
         if (dict == null) dict = new Dictionary<string, CannonKingData>();
         if (!dict.ContainsKey(id)) { dict.Add(id, this); }
     }

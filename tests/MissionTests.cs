@@ -68,7 +68,7 @@ public class MissionTests : TestBase
         Assert.True(Entity("achvDef-01").isComplete);
         Assert.False(Shows(main));
 
-        Host.Find("DebugPanel").SendMessage("TipCount", 10);
+        Host.Find("Save").SendMessage("TipCount", "10");
         Assert.True(Shows(main));
         Assert.True(Shows(Menu + "/defenseTabMark/getMarkObj"));
         Assert.False(Shows(Menu + "/normalTabMark/getMarkObj"));
