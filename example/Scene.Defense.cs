@@ -90,16 +90,4 @@ public static partial class Scene
         Fsm.AddTransition("defenseOver", "BACK", "defenseEnd");
         Fsm.AddTransition("defenseEnd", "FINISHED", "main");
     }
-
-    /// <summary>
-    /// An area of the defense field. Only its box is read, so it does not take the field's taps.
-    /// </summary>
-    static BoxCollider2D Area(string name, Transform parent, Vector3 pos, Vector2 size)
-    {
-        BoxCollider2D area = Host.Build(name, parent, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
-        area.transform.position = pos;
-        area.size = size;
-        area.enabled = false;
-        return area;
-    }
 }

@@ -21,7 +21,7 @@ public static partial class Scene
 
         // Before CannonManager: its OnEnable subscribes to BattleControl.Instance.
         BattleControl battle = Host.Build<BattleControl>("Battle");
-        battle.enemyArea = FieldArea("enemyArea", battle.transform, new Vector3(0f, 3f, 0f), new Vector2(5f, 1.5f));
+        battle.enemyArea = Area("enemyArea", battle.transform, new Vector3(0f, 3f, 0f), new Vector2(5f, 1.5f));
 
         Camera.main.gameObject.AddComponent<MainCamControl>();
         MainCamControl.Instance.minX = -3f;
@@ -63,7 +63,7 @@ public static partial class Scene
         CannonManager cannons = Host.Build<CannonManager>("CannonManager", root);
         cannons.parentObj = new GameObject[0];
         cannons.cannonFireInterval = 2f;
-        cannons.cManager.crowdAreaCollider = FieldArea("crowdArea", cannons.cManager.transform, new Vector3(0f, -2.5f, 0f), new Vector2(5f, 2f));
+        cannons.cManager.crowdAreaCollider = Area("crowdArea", cannons.cManager.transform, new Vector3(0f, -2.5f, 0f), new Vector2(5f, 2f));
 
         // Data entries register in their Awake, when the holder starts.
         GameObject dataHolder = Host.Build("CannonKingData", null);
@@ -153,18 +153,6 @@ public static partial class Scene
         Fsm.AddTransition("battleStart", "NEXT", "battle");
         Fsm.AddState("battle", Do(battle.StartConquestBattle));
         Fsm.AddTransition("battle", "BACK", "main");
-    }
-
-    /// <summary>
-    /// An area read only for its box (placing cannons), so it does not take the field's taps.
-    /// </summary>
-    static BoxCollider2D FieldArea(string name, Transform parent, Vector3 pos, Vector2 size)
-    {
-        BoxCollider2D area = Host.Build(name, parent, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
-        area.transform.position = pos;
-        area.size = size;
-        area.enabled = false;
-        return area;
     }
 
     /// <summary>

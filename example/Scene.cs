@@ -67,6 +67,18 @@ public static partial class Scene
         }
     }
 
+    /// <summary>
+    /// An area whose box is read (placing cannons, the mecha mouse's path), so it does not take taps.
+    /// </summary>
+    static BoxCollider2D Area(string name, Transform parent, Vector3 pos, Vector2 size)
+    {
+        BoxCollider2D area = Host.Build(name, parent, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+        area.transform.position = pos;
+        area.size = size;
+        area.enabled = false;
+        return area;
+    }
+
     static partial void BuildMessages();
     static partial void BuildQuests();
     static partial void BuildDevs();
