@@ -21,7 +21,18 @@ while ((line = Console.ReadLine()) != null)
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 0)
         continue;
-    if (!Run(words))
+    bool done;
+    try
+    {
+        done = Run(words);
+    }
+    catch (Exception e)
+    {
+        // What the game's code threw while following the line goes to stderr, as Unity's console.
+        Console.Error.WriteLine(e);
+        done = false;
+    }
+    if (!done)
         Console.WriteLine("?");
 }
 
