@@ -112,8 +112,7 @@ public static partial class Scene
             CannonKingVCatButton row = Host.Build<CannonKingVCatButton>("row" + (i + 1), menu.transform);
             UnityEngine.Object.Destroy(row.ckd.gameObject);
             row.ckd = kings[i];
-            foreach (string tab in new[] { "make", "upgrade", "max" })
-                Host.Build(tab, row.buttonTab.transform);
+            AddTabs(row.buttonTab, "make", "upgrade", "max");
             Host.Build<Image>("icon", row.iconAnchor);
             row.cost = new[] { Host.Build<DCCostControl>("cost", row.transform) };
         }
@@ -124,15 +123,13 @@ public static partial class Scene
         startManager.preAttText = new[] { Host.Build<Text>("playerChance", start.transform), Host.Build<Text>("enemyChance", start.transform) };
         startManager.preAttObj = new[] { Host.Build("playerFirst", start.transform), Host.Build("enemyFirst", start.transform) };
         startManager.coinAnim = Host.Build<Animator>("coin", start.transform);
-        foreach (string tab in new[] { "normal", "forced" })
-            Host.Build(tab, startManager.firstAttackTypeTab.transform);
+        AddTabs(startManager.firstAttackTypeTab, "normal", "forced");
         start.SetActive(false);
         start.transform.SetParent(null);
 
         GameObject result = Host.Build("BattleResult", root, typeof(BattleResultManager), typeof(BackToMainEvent));
         result.GetComponent<BackToMainEvent>().eventName = "BACK";
-        foreach (string tab in new[] { "win", "lose" })
-            Host.Build(tab, result.GetComponent<BattleResultManager>().winSelect.transform);
+        AddTabs(result.GetComponent<BattleResultManager>().winSelect, "win", "lose");
         result.SetActive(false);
         result.transform.SetParent(null);
         UnityEngine.Object.Destroy(battle.battleResult.gameObject);

@@ -169,8 +169,7 @@ public static partial class Scene
         T slot = Host.Build<T>(id, page);
         slot.achieveId = id;
         ((RectTransform)slot.transform).sizeDelta = new Vector2(600f, 120f);
-        foreach (string tab in new[] { "progress", "getReward", "done" })
-            Host.Build(tab, slot.progressTab.transform);
+        AddTabs(slot.progressTab, "progress", "getReward", "done");
         return slot;
     }
 }

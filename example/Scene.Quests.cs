@@ -196,15 +196,6 @@ public static partial class Scene
             d.unitType = unit; d.startAmount = startAmount; d.maxLevel = 1; d.coin = coin; d.activeID = activeID; });
     }
 
-    /// <summary>
-    /// One child object per variant of a prefab's DCTab.
-    /// </summary>
-    static void AddTabs(DCTab tab, params string[] names)
-    {
-        foreach (string name in names)
-            Host.Prefab(name).transform.SetParent(tab.transform);
-    }
-
     static HouseDisplayManager.HouseDisplayData HouseRow(Transform parent, int n, GameObject house)
     {
         BoxCollider2D area = Host.Build<BoxCollider2D>("area" + n, parent);

@@ -79,6 +79,15 @@ public static partial class Scene
         return area;
     }
 
+    /// <summary>
+    /// One child object per variant of a DCTab (out of the scene too when the tab is a prefab's).
+    /// </summary>
+    static void AddTabs(DCTab tab, params string[] names)
+    {
+        foreach (string name in names)
+            Host.Build(name, tab.transform);
+    }
+
     static partial void BuildMessages();
     static partial void BuildQuests();
     static partial void BuildDevs();

@@ -11,19 +11,6 @@ public class BattleTests : TestBase
     static UserData Ud => DataClass.Instance.userData;
     static BattleControl Battle => BattleControl.Instance;
 
-    static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<Text>().text;
-    }
-
-    static string Background()
-    {
-        foreach (Transform t in BGControl.Instance.parentObj)
-            if (t.gameObject.activeSelf)
-                return t.name;
-        return null;
-    }
-
     /// <summary>
     /// The start screen as it shows at that conquest count; closing it outside the battle states
     /// changes nothing.

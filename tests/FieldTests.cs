@@ -16,11 +16,6 @@ public class FieldTests : TestBase
         return Host.Roots.Count(g => g.name == name && g.activeSelf);
     }
 
-    static string Background()
-    {
-        return BGControl.Instance.parentObj.Cast<Transform>().Single(t => t.gameObject.activeSelf).name;
-    }
-
     class ClickCount : MonoBehaviour
     {
         public int count;

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -12,21 +11,19 @@ using Xunit;
 /// </summary>
 public class MessageTests : TestBase
 {
-    static string TextAt(string path) => Host.Find(path).GetComponent<Text>().text;
-
     [Fact]
     public void PopUpsShowOneAtATimeAtTheRectsLeftEdge()
     {
         BuildScene();
         Host.Find("UIAnchor/Hud/SampleOk").SendMessage("ButtonAct_Self");
         GameObject ok = Host.Find("UIAnchor/okMsg(Clone)");
-        Assert.Equal("OKOK", TextAt("UIAnchor/okMsg(Clone)/msgText"));
+        Assert.Equal("OKOK", Text("UIAnchor/okMsg(Clone)/msgText"));
         // SampleOk: x 200, width 200, pivot 0.5.
         Assert.Equal(new Vector3(100f, 300f, 0f), ok.transform.position);
 
         Host.Find("UIAnchor/Hud/SampleNo").SendMessage("ButtonAct_Self");
         Assert.False(ok.activeSelf);
-        Assert.Equal("NoNo", TextAt("UIAnchor/noMsg(Clone)/msgText"));
+        Assert.Equal("NoNo", Text("UIAnchor/noMsg(Clone)/msgText"));
         Assert.Equal(440f, Host.Find("UIAnchor/noMsg(Clone)").transform.position.x);
     }
 
@@ -37,7 +34,7 @@ public class MessageTests : TestBase
         Host.Run(0.5f);
         Assert.Null(Host.Find("UIAnchor/toast(Clone)"));
         Host.Run(0.6f);
-        Assert.Equal("Welcome back!", TextAt("UIAnchor/toast(Clone)/msgText"));
+        Assert.Equal("Welcome back!", Text("UIAnchor/toast(Clone)/msgText"));
         Host.Frame();
         Assert.Null(Host.Find("UIAnchor/Hud/WelcomeToast"));
         Host.Find("UIAnchor/toast(Clone)").SendMessage("PopSound");
@@ -71,10 +68,10 @@ public class MessageTests : TestBase
         ud.todayConquestScore = 4321;
         ud.missionCompleteCount = 1000;
         GameObjectProvider.Instance.StartupObject("ScoreScreen", null);
-        Assert.Equal("1,200", TextAt("UIAnchor/ScoreScreen/devScoreText"));
-        Assert.Equal("12,345", TextAt("UIAnchor/ScoreScreen/conquestScoreText"));
-        Assert.Equal("4,321", TextAt("UIAnchor/ScoreScreen/todayConquestScoreText"));
-        Assert.Equal("1,000", TextAt("UIAnchor/ScoreScreen/missionScoreText"));
+        Assert.Equal("1,200", Text("UIAnchor/ScoreScreen/devScoreText"));
+        Assert.Equal("12,345", Text("UIAnchor/ScoreScreen/conquestScoreText"));
+        Assert.Equal("4,321", Text("UIAnchor/ScoreScreen/todayConquestScoreText"));
+        Assert.Equal("1,000", Text("UIAnchor/ScoreScreen/missionScoreText"));
 
         Host.Find("UIAnchor/ScoreScreen").SendMessage("ButtonAct_UploadScore");
         Assert.Equal(1200, Host.Scores["devTotalLevel"]);
@@ -86,7 +83,7 @@ public class MessageTests : TestBase
         ud.pdtCheckTime -= 86400;
         GameObjectProvider.Instance.QuitObject("ScoreScreen");
         GameObjectProvider.Instance.StartupObject("ScoreScreen", null);
-        Assert.Equal("0", TextAt("UIAnchor/ScoreScreen/todayConquestScoreText"));
+        Assert.Equal("0", Text("UIAnchor/ScoreScreen/todayConquestScoreText"));
     }
 
     static float Left(LeftTimeToPDTUI ui, double secondsLeft)

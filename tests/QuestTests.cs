@@ -15,11 +15,6 @@ public abstract class EconomyTestBase : TestBase
         return Host.Find(menu + "/parentObj/" + i).GetComponent<T>();
     }
 
-    protected static string Text(string path)
-    {
-        return Host.Find(path).GetComponent<Text>().text;
-    }
-
     /// <summary>
     /// The pop-up message on screen (UIMsg keeps one active at a time).
     /// </summary>

@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.UI;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -38,5 +40,21 @@ public abstract class TestBase
     {
         Scene.Build();
         Host.Frame();
+    }
+
+    /// <summary>
+    /// The text of the Text at path.
+    /// </summary>
+    protected static string Text(string path)
+    {
+        return Host.Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>
+    /// The name of the background BGControl shows.
+    /// </summary>
+    protected static string Background()
+    {
+        return BGControl.Instance.parentObj.Cast<Transform>().Single(t => t.gameObject.activeSelf).name;
     }
 }
