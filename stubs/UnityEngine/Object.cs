@@ -58,13 +58,6 @@ namespace UnityEngine
             foreach (var o in Engine.FindAll(typeof(T))) return (T)o;
             return null;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var o in Engine.FindAll(typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
     }
 
     /// <summary>Marks a non-public field as serialized (copied by Instantiate, filled by Host.Build).</summary>
