@@ -178,7 +178,8 @@ public class BattleControl : MonoBehaviour {
 
 	/// <summary>
 	/// A win pays GetWinReward for the conquest just won (the result screen shows that same
-	/// reward), then counts the conquest. The field comes back: its background, the enemy cannons
+	/// reward), then counts the conquest (today's after the PDT day check) and steps the normal
+	/// missions. The field comes back: its background, the enemy cannons
 	/// gone, OnEndConquestBattle (CannonManager shows its cannons again), the field cannons firing.
 	/// </summary>
 	public void EndConquestBattle(bool isWin) {
@@ -194,9 +195,17 @@ public class BattleControl : MonoBehaviour {
 		if(battleResult != null)
 			battleResult.Init(isWin, totalDamage, killCount);
 		if(isWin) {
+			DataClass.Instance.CheckPDTDayPass();
 			ud.ConquestCount++;
 			ud.realConquestCount++;
 			ud.todayConquestScore++;
+			// Each normal mission that is not complete gets the conquests won as its step.
+			List<DCAchievementOriginalData> missions = DCAchievementOriginalData.list;
+			for(int i = 0; i < missions.Count; i++) {
+				DCAchievementEntity entity = DCAchievementManager.Instance.GetAchieveEntityByName(missions[i].achieveName);
+				if(missions[i].isLocalAchieve && missions[i].localAchieveTag == 0 && !entity.isComplete)
+					entity.SetStep(ud.realConquestCount);
+			}
 		}
 
 		ClearEnemy();

@@ -25,6 +25,23 @@ public class MissionTests : TestBase
         Host.Frame();
     }
 
+    /// <summary>
+    /// A conquest won through the main state machine's battle states, after wins conquests won
+    /// before it; the mission menu opens again afterwards.
+    /// </summary>
+    static void WinConquest(int wins)
+    {
+        Ud.realConquestCount = wins;
+        GameControl.Instance.fsm.SendEvent("BATTLE");
+        Host.Find("BattleStart").SendMessage("CloseObject");
+        for (int i = 0; i < 60 && BattleControl.Instance.isBattle; i++)
+            Host.Run(0.5f);
+        Assert.Equal(wins + 1, Ud.realConquestCount);
+        Host.Find("BattleResult").SendMessage("BackEvent");
+        GameObjectProvider.Instance.StartupObject("MissionMenu", null);
+        Host.Frame();
+    }
+
     [Fact]
     public void DefenseMissionIsClaimedOnceItsStageIsReached()
     {
@@ -73,7 +90,10 @@ public class MissionTests : TestBase
         Assert.True(Shows(Menu + "/defenseTabMark/getMarkObj"));
         Assert.False(Shows(Menu + "/normalTabMark/getMarkObj"));
 
-        Entity("mission01").SetStep(10);
+        // The tenth conquest won completes mission01 (10/10); mission02 goes to 10/100.
+        WinConquest(9);
+        Assert.Equal("<color=yellow>10</color>/10", Slot<MissionSlot>("normalTabAnchor", "mission01").progressText.text);
+        Assert.Equal("<color=yellow>10</color>/100", Slot<MissionSlot>("normalTabAnchor", "mission02").progressText.text);
         Assert.True(Shows(Menu + "/normalTabMark/getMarkObj"));
         Slot<MissionSlot>("normalTabAnchor", "mission01").ButtonAct_GetReward();
         Assert.False(Shows(Menu + "/normalTabMark/getMarkObj"));
@@ -105,10 +125,10 @@ public class MissionTests : TestBase
     public void StepCompletesAtTheGoalOnce()
     {
         BuildScene();
-        DCAchievementEntity e = Entity("mission01");
+        DCAchievementEntity e = Entity("achvDef-03");
         Assert.Null(Entity("achvOld-01"));
         int completed = 0;
-        DCAchievementManager.Instance.OnAchieveComplete.OnAction += name => { Assert.Equal("mission01", name); completed++; };
+        DCAchievementManager.Instance.OnAchieveComplete.OnAction += name => { Assert.Equal("achvDef-03", name); completed++; };
 
         e.SetStep(9);
         Assert.False(e.isComplete);
@@ -127,14 +147,13 @@ public class MissionTests : TestBase
         OpenMenu();
         MissionSlot slot = Slot<MissionSlot>("normalTabAnchor", "mission01");
         DCAchievementEntity e = Entity("mission01");
-        e.SetStep(10);
+        WinConquest(99);
         slot.ButtonAct_GetReward();
         Assert.True(e.isHidden);
         Assert.Equal(0, e.currentStep);
         Assert.True(Shows(Menu + "/pageTab/normalTabAnchor/mission01/progressTab/done"));
 
         DCAchievementEntity e2 = Entity("mission02");
-        e2.SetStep(100);
         e2.lastCompleteDay -= 2 * 86400;
         double gem = Ud.gem;
         Slot<MissionSlot>("normalTabAnchor", "mission02").ButtonAct_GetReward();
