@@ -8,6 +8,7 @@ using UnityEngine.UI;
 //   wait S                  runs S seconds of frames
 //   press PATH METHOD [ARG] SendMessage(METHOD[, ARG]) to the object at PATH, as a button would
 //   tap X Y                 a mouse press and release at screen point X,Y
+//   drag X1 Y1 X2 Y2        a press at X1,Y1, moves to X2,Y2 over a few frames, a release there
 //   show [PATH]             prints the active Texts and objects under PATH (the whole scene without)
 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
@@ -64,6 +65,21 @@ static bool Run(string[] words)
             Host.SetMouse(new Vector3(x, y, 0), true);
             Host.Frame();
             Host.SetMouse(new Vector3(x, y, 0), false);
+            Host.Frame();
+            return true;
+        case "drag":
+            float[] p = new float[4];
+            if (words.Length != 5)
+                return false;
+            for (int i = 0; i < 4; i++)
+                if (!float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out p[i]))
+                    return false;
+            for (int i = 0; i <= 4; i++)
+            {
+                Host.SetMouse(new Vector3(p[0] + (p[2] - p[0]) * i / 4, p[1] + (p[3] - p[1]) * i / 4, 0), true);
+                Host.Frame();
+            }
+            Host.SetMouse(new Vector3(p[2], p[3], 0), false);
             Host.Frame();
             return true;
         case "show":

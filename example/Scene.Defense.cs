@@ -62,6 +62,7 @@ public static partial class Scene
         Fsm.AddTransition("main", "DEFENSE", "defenseStart");
         Fsm.AddState("defenseStart",
             Do(battle.StartDefenseBattle),
+            Do(() => BGControl.Instance.StageDefenseGame()),
             Do(() => button.SetActive(false)),
             Do(() => gameUI.gameObject.SetActive(true)),
             Do(battle.InitDefenseStage),
@@ -81,6 +82,7 @@ public static partial class Scene
         Fsm.AddState("defenseEnd",
             Do(solo.CloseUI),
             Do(() => gameUI.gameObject.SetActive(false)),
+            Do(() => BGControl.Instance.StageChange(false)),
             Do(() => CannonManager.Instance.CannonFireStart()));
         foreach (string state in new[] { "defenseStart", "defenseClear" })
         {

@@ -129,11 +129,14 @@ public static partial class Scene
 
         GameObject result = Host.Build("BattleResult", root, typeof(BattleResultManager), typeof(BackToMainEvent));
         result.GetComponent<BackToMainEvent>().eventName = "BACK";
-        AddTabs(result.GetComponent<BattleResultManager>().winSelect, "win", "lose");
+        BattleResultManager resultManager = result.GetComponent<BattleResultManager>();
+        AddTabs(resultManager.winSelect, "win", "lose");
+        foreach (Text text in new[] { resultManager.winCoinText, resultManager.winCatText, resultManager.winLeafText })
+            text.transform.SetParent(resultManager.winSelect.transform.Find("win"), false);
         result.SetActive(false);
         result.transform.SetParent(null);
         UnityEngine.Object.Destroy(battle.battleResult.gameObject);
-        battle.battleResult = result.GetComponent<BattleResultManager>();
+        battle.battleResult = resultManager;
 
         GameObject button = Host.Build("BattleButton", root, typeof(ButtonToMainEvent));
         button.GetComponent<ButtonToMainEvent>().eventName = "BATTLE";

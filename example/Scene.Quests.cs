@@ -12,7 +12,9 @@ public static partial class Scene
     /// <summary>
     /// What a loaded save, the tutorial or the settings screen would set, for the commands:
     /// `press Save AddCat 100`, `press Save TipCount 4`, `press Save Level treasureA004=1`,
-    /// `press Save DefenseStage 5`, `press Save Setting autoBattleTimer`, `press Save SavedScores 12345`.
+    /// `press Save DefenseStage 5`, `press Save Setting autoBattleTimer`, `press Save SavedScores 12345`,
+    /// `press Save Cannon 102`, `press Save CannonLevel 0=5`, `press Save King canonKing002=1`,
+    /// `press Save Conquest 1450`.
     /// </summary>
     public class Save : MonoBehaviour
     {
@@ -27,7 +29,11 @@ public static partial class Scene
             DCAchievementManager.Instance.OnAchieveUIUpdate.doAction();
         }
 
-        void DefenseStage(string n) { ud.defenseGameData.StageNum = int.Parse(n); }
+        void DefenseStage(string n)
+        {
+            ud.defenseGameData.StageNum = int.Parse(n);
+            ud.defenseGameData.EnemyRemainHP = DataClass.Instance.appData.GetDefenseEnemyHP(ud.defenseGameData.StageNum);
+        }
         void Setting(string key) { SettingData.Instance.OnSettingChange.doAction(key); }
 
         void SavedScores(string n)
@@ -54,6 +60,41 @@ public static partial class Scene
             else if (kv[0].StartsWith("dev")) ud.devLevel[kv[0]] = lev;
             else if (kv[0].StartsWith("treasure")) ud.treasureLevel[kv[0]] = lev;
             else ud.catLevel[kv[0]] = lev;
+        }
+
+        /// <summary>
+        /// What buying a field cannon would do: "GL" (grade*100+level) joins the cannon list.
+        /// </summary>
+        void Cannon(string gl)
+        {
+            ud.cannonList.Add(int.Parse(gl));
+            ud.OnCannonAdd.doAction(true);
+        }
+
+        /// <summary>
+        /// What levelling a field cannon would do: "I=GL" into cannon I's entry.
+        /// </summary>
+        void CannonLevel(string arg)
+        {
+            string[] kv = arg.Split('=');
+            ud.cannonList[int.Parse(kv[0])] = int.Parse(kv[1]);
+            ud.OnCannonLevleUP.doAction();
+        }
+
+        /// <summary>
+        /// What making or levelling a cannon king would do: "ID=L".
+        /// </summary>
+        void King(string arg)
+        {
+            string[] kv = arg.Split('=');
+            ud.cannonKingList[kv[0]] = int.Parse(kv[1]);
+            KingCannonField.Instance.Refresh();
+        }
+
+        void Conquest(string n)
+        {
+            ud.ConquestCount = int.Parse(n);
+            BGControl.Instance.StageChange(false);
         }
 
         void Print()

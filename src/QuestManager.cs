@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Starts and levels up quests. A quest starts when its level becomes 1: from then on its repeating
-/// timer pays the quest's boosted reward at the end of every cycle of TIME seconds.
+/// Starts and levels up quests. A level-up starts a quest's timer when it has none (a level from the
+/// save has none yet): from then on this repeating timer pays the quest's boosted reward at the end of every cycle of TIME seconds.
 /// </summary>
 public class QuestManager : MonoBehaviour {
 	public static QuestManager Instance;
@@ -36,7 +36,7 @@ public class QuestManager : MonoBehaviour {
 			return false;
 
 		ud.questLevel[questId] = lev + 1;
-		if (lev + 1 == 1 && GetTimerHandler(questId) == null) {
+		if (GetTimerHandler(questId) == null) {
 			timers[questId] = TimerHandler.Create(questId, qd.TIME, null, OnComplete, null, true);
 		}
 		// Started quests' PerSec feeds the coin income, as albaRewardPer does in DevButton.

@@ -57,8 +57,8 @@ public class BattleTests : TestBase
         Assert.Equal(1000.0, Ud.cat - cat);
         Assert.Equal(3.0, Ud.leaf - leaf);
         Assert.True(Host.Find("BattleResult/winSelect/win").activeSelf);
-        Assert.Equal("10K", Text("BattleResult/winCoinText"));
-        Assert.Equal("1K", Text("BattleResult/winCatText"));
+        Assert.Equal("10K", Text("BattleResult/winSelect/win/winCoinText"));
+        Assert.Equal("1K", Text("BattleResult/winSelect/win/winCatText"));
         Assert.Equal("200", Text("BattleResult/killCoinText"));
         Assert.Equal("bg-base(Clone)", Background());
         Assert.Empty(Battle.enemyCannonList);
