@@ -179,8 +179,8 @@ public class BattleControl : MonoBehaviour {
 	/// <summary>
 	/// A win pays GetWinReward for the conquest just won (the result screen shows that same
 	/// reward), then counts the conquest (today's after the PDT day check) and steps the normal
-	/// missions. The field comes back: its background, the enemy cannons
-	/// gone, OnEndConquestBattle (CannonManager shows its cannons again), the field cannons firing.
+	/// missions. The field comes back: its background, the enemy cannons gone, OnEndConquestBattle
+	/// (CannonManager shows its cannons again), the field cannons firing.
 	/// </summary>
 	public void EndConquestBattle(bool isWin) {
 		isBattle = false;

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Starts and levels up quests. A level-up starts a quest's timer when it has none (a level from the
-/// save has none yet): from then on this repeating timer pays the quest's boosted reward at the end of every cycle of TIME seconds.
+/// save has none yet): from then on this repeating timer pays the quest's boosted reward at the end
+/// of every cycle of TIME seconds.
 /// </summary>
 public class QuestManager : MonoBehaviour {
 	public static QuestManager Instance;

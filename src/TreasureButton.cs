@@ -22,7 +22,8 @@ public class TreasureButton : MonoBehaviour {
 		UserData ud = DataClass.Instance.userData;
 		if (td == null || ud.treasureLevel.ContainsKey(td.id) == false)
 			return;
-		upgradableMark.SetActive( (int)ud.treasureLevel[td.id] < td.maxLevel && ud.IsExistCost( td.Cost( (int)ud.treasureLevel[td.id] ) ) );
+		int lev = (int)ud.treasureLevel[td.id];
+		upgradableMark.SetActive( lev < td.maxLevel && ud.IsExistCost( td.Cost( lev ) ) );
 	}
 
 	void SetDisplay() {
