@@ -42,8 +42,8 @@ public class CannonManager : MonoBehaviour
         }
         if (BattleControl.Instance != null)
             BattleControl.Instance.OnEndConquestBattle.OnAction += DisplayCannon;
-        cannonList = new List<CannonInfo>();
-        defenseCannonList = new List<CannonInfo>();
+        cannonList = cannonList ?? new List<CannonInfo>();
+        defenseCannonList = defenseCannonList ?? new List<CannonInfo>();
 
         spawnArea = cManager.crowdAreaCollider;
 
@@ -227,7 +227,7 @@ public class CannonManager : MonoBehaviour
         {
             sum += cannonList[i].GetATK();
         }
-        sum = System.Math.Ceiling(sum / cannonList.Count);
+        sum = cannonList.Count == 0 ? 0 : System.Math.Ceiling(sum / cannonList.Count);
         return sum;
     }
 

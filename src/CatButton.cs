@@ -39,9 +39,12 @@ public class CatButton : MonoBehaviour {
     }
 
     public void ButtonAct_LevelUp() {
-        // Adds 50000 levels per press and then clamps to maxLevel, so in practice one press maxes
-        // the item.
-        DataClass.Instance.userData.catLevel [cd.id] += 50000;
+        // One level per press, paid with the coins the button shows; nothing at maxLevel.
+        int lv = (int)DataClass.Instance.userData.catLevel [cd.id];
+        if (lv >= cd.maxLevel || !DataClass.Instance.userData.ConsumeCost (new DCDoubleCost (DCCostType.coin, cd.GetNextCoin (lv)))) {
+            return;
+        }
+        DataClass.Instance.userData.catLevel [cd.id] += 1;
         if ((int)DataClass.Instance.userData.catLevel [cd.id] > cd.maxLevel) {
             DataClass.Instance.userData.catLevel [cd.id]=cd.maxLevel;
         }

@@ -44,7 +44,7 @@ public class DevButton : MonoBehaviour {
     }
 
     void OnDisable() {
-        if (dd.id == "dev001") {
+        if (dd != null && dd.id == "dev001") {
             DataClass.Instance.userData.OnTipSubCountChange.OnAction -= UpdateTip;
             if (fingerObj != null) {
                 GameObject.Destroy (fingerObj);
@@ -83,7 +83,7 @@ public class DevButton : MonoBehaviour {
 
     /// <summary>
     /// While the button is held, after 1.2 s it levels up once per physics step, and after 5 s it
-    /// tries up to 111 levels per step.
+    /// tries up to 111 levels per step. A refused level-up ends the hold.
     /// </summary>
     void FixedUpdate() {
         if (isCheck) {
@@ -173,12 +173,14 @@ public class DevButton : MonoBehaviour {
         //Check already max
         if (lev >= dd.maxLevel) {
             UIMsg.Instance.PopNoMsg (Localization.Get("maxLev"), transform as RectTransform);
+            ButtonAct_Exit ();
             return;
         }
 
         //Check rtv tip
         if (dd.id!="dev001" &&  ud.tipCount <= 1) {
             UIMsg.Instance.PopNoMsg (Localization.Get("cardboard"), transform as RectTransform);
+            ButtonAct_Exit ();
             return;
         }
 
@@ -218,6 +220,7 @@ public class DevButton : MonoBehaviour {
         } else {
             DCUtility.soundPopAtOrigin ("error");
             UIMsg.Instance.PopNoMsg (Localization.Get("lowCost"), transform as RectTransform);
+            ButtonAct_Exit ();
         }
     }
 
@@ -231,6 +234,7 @@ public class DevButton : MonoBehaviour {
         //Check already max
         if (lev >= dd.maxLevel) {
             UIMsg.Instance.PopNoMsg (Localization.Get ("maxLev"), transform as RectTransform);
+            ButtonAct_Exit ();
             return;
         }
 
@@ -242,6 +246,7 @@ public class DevButton : MonoBehaviour {
         //Check rtv tip        
         if (dd.id!="dev001" && ud.tipCount <= 1) {
             UIMsg.Instance.PopNoMsg (Localization.Get ("cardboard"), transform as RectTransform);
+            ButtonAct_Exit ();
             return;
         }
 
@@ -306,6 +311,7 @@ public class DevButton : MonoBehaviour {
         else {
             DCUtility.soundPopAtOrigin ("error");
             UIMsg.Instance.PopNoMsg (Localization.Get("lowCost"), transform as RectTransform);
+            ButtonAct_Exit ();
         }
     }
 

@@ -141,9 +141,10 @@ public class DevData : MonoBehaviour
     /// <summary>
     /// 숫자의 소수점 아래 3자릿만 올림 연산 하는 함수
     /// </summary>
-    private double Ceiling(double number)
+    private double Ceiling(float number)
     {
-        return Math.Ceiling(number * 1000) / 1000;
+        // Through decimal, which keeps the float's own digits: 0.1f stays 0.1, not 0.100000001.
+        return (double)(Math.Ceiling((decimal)number * 1000) / 1000);
     }
 
 

@@ -89,7 +89,7 @@ public class FieldClickHandler : MonoBehaviour {
 					if(MainCamControl.Instance != null)
 						MainCamControl.Instance.MoveCam(oldDragPos.x-mousePos.x);
 					oldDragPos = mousePos;
-				} else if(Input.touches[0].phase == TouchPhase.Ended) {
+				} else if(Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled) {
 					if(MainCamControl.Instance != null && tourchEmptyAreaFlag)
 						MainCamControl.Instance.MoveCam(0);
 					tourchEmptyAreaFlag = false;
@@ -101,7 +101,7 @@ public class FieldClickHandler : MonoBehaviour {
 						
 						Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.touches[0].position);
 						Collider2D thisCollider = Physics2D.OverlapPoint(mousePos);
-						if(thisCollider && thisCollider.gameObject == clickObj) {
+						if(thisCollider && thisCollider.gameObject == clickObj && Input.touches[0].phase == TouchPhase.Ended) {
 							Selected();
 						}
 						clickObj = null;

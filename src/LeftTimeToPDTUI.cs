@@ -39,6 +39,8 @@ public class LeftTimeToPDTUI : MonoBehaviour
 
     void Update()
     {
+        if(!isStart)
+            return;
         // Real time, so the countdown ignores Time.timeScale.
         if(Time.realtimeSinceStartup >= nextUpdateTime)
         {

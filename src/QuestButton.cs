@@ -98,7 +98,7 @@ public class QuestButton : MonoBehaviour {
 		if (isCheck == true) {
 			delayBtn += Time.deltaTime;
 			// delayBtn is never reset after the threshold, so once past 1.2s level-up fires on
-			// every FixedUpdate until release or exit.
+			// every FixedUpdate until release, exit or a refused level-up.
 			if (delayBtn > 1.2f) {
 				ButtonAct_Levelup();
 			}
@@ -163,6 +163,7 @@ public class QuestButton : MonoBehaviour {
 		// Quests other than quest001 stay locked until tipCount exceeds 3.
 		if (qd.id != "quest001" && old.tipCount <= 3) {
 			UIMsg.Instance.PopNoMsg( Localization.Get("newspaper"), transform as RectTransform );
+			ButtonAct_Exit();
 			return;
 		}
 		if (QuestManager.Instance.Levelup(qd.id) == true) {
@@ -188,6 +189,7 @@ public class QuestButton : MonoBehaviour {
 		else {
 			DCUtility.soundPopAtOrigin("error", false);
 			UIMsg.Instance.PopNoMsg( Localization.Get("lowCat"), transform as RectTransform );
+			ButtonAct_Exit();
 		}
 	}
 

@@ -40,6 +40,13 @@ public class FieldTests : TestBase
         Assert.Equal(30.0, CannonManager.cannonList[0].GetATK());
         Assert.Equal(250.0, CannonManager.Instance.GetTotalAttack(false));
         Assert.Equal(84.0, CannonManager.Instance.GetAverageAttack());
+
+        // Turned off and on again, the manager keeps its guns: the next entry adds one, not a roster.
+        CannonManager.Instance.enabled = false;
+        CannonManager.Instance.enabled = true;
+        Ud.cannonList.Add(0);
+        Ud.OnCannonAdd.doAction(false);
+        Assert.Equal(4, CannonManager.Instance.cannonAnchor.Cast<Transform>().Count(t => t.gameObject.activeSelf));
     }
 
     [Fact]

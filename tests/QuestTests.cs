@@ -222,6 +222,9 @@ public class DevTests : EconomyTestBase
         d.addition = new DCLevIncrease { lev = 2, amount = 1 };
         Assert.Equal(1, d.GetLevelToAmount(0));
         Assert.Equal(9, d.GetLevelToAmount(5));
+        d.amount = 0.1f;
+        Assert.Equal(0.1, d.GetLevelToAmount(0));
+        d.amount = 1f;
         d.addition = new DCLevIncrease { lev = 2, amount = 0.5f };
         d.multiply = new DCLevIncrease { lev = 10, amount = 1.5f };
         Assert.Equal((1 + 12 * 0.5) * 2.25, d.GetLevelToIncrease(25));
@@ -308,7 +311,12 @@ public class TreasureTests : EconomyTestBase
         Assert.True(cat1.activeBtn.activeSelf);
         Assert.False(Host.Find("CatMenu/cat002").activeSelf);
 
+        // A level costs the coins shown; without them the press does nothing.
         cat1.ButtonAct_LevelUp();
+        Assert.Equal(0, (int)Ud.catLevel["cat001"]);
+        Add(DCCostType.coin, 150);
+        cat1.ButtonAct_LevelUp();
+        Assert.Equal(50, Ud.coin);
         Assert.Equal("Cat tower LV 1(Max1)", cat1.name.text);
         Assert.Equal(Color.white, cat1.icon.color);
         Assert.True(cat1.getBtn.activeSelf);
@@ -351,5 +359,7 @@ public class TreasureTests : EconomyTestBase
         Assert.Equal(10, t.GetLevelToAmount(0));
         Assert.Equal(10, t.GetLevelToAmount(1));
         Assert.Equal(20, t.GetLevelToAmount(3));
+        t.amount = 0.1f;
+        Assert.Equal(0.1, t.GetLevelToAmount(0));
     }
 }
