@@ -106,7 +106,7 @@ public class CannonManager : MonoBehaviour
         // Rounding up makes volleys times shots at least the live count, so every living gun can
         // fire once. For 10 guns and 2 volleys that is 5 per volley. With 0 guns this is 0 and
         // only the 0.3 s pause runs.
-        int fireNumPerShot = (int)Mathf.CeilToInt(liveCannonNum / (float)fireTime);
+        int fireNumPerShot = Mathf.CeilToInt(liveCannonNum / (float)fireTime);
 
         for (int i = 0; i < fireTime; i++)
         {
@@ -148,8 +148,8 @@ public class CannonManager : MonoBehaviour
 
     private void CreateCannon(int grade, int lev, bool buildAnim = false)
     {
-        Vector3 cenPos = (Vector3)cManager.GetPosByDensity(0.0f, 0.0f);
-        CannonInfo ci = ((Component)PoolManagerUtility.Spawn(string.Empty, PrefabProvider.Instance.GetPrefabObject("cannon"), cenPos, Quaternion.identity, cannonAnchor)).GetComponent<CannonInfo>();
+        Vector3 cenPos = cManager.GetPosByDensity(0.0f, 0.0f);
+        CannonInfo ci = PoolManagerUtility.Spawn(string.Empty, PrefabProvider.Instance.GetPrefabObject("cannon"), cenPos, Quaternion.identity, cannonAnchor).GetComponent<CannonInfo>();
         ci.transform.localScale = Vector3.one;
         cannonList.Add(ci);
         CatCrowdManager.Instance.SummonCat(10, cenPos, new Vector3(2, 1, 0), 2f, 5f);
@@ -275,8 +275,8 @@ public class CannonManager : MonoBehaviour
 
     private void CreateDefenseCannon()
     {
-        Vector3 cenPos = (Vector3)cManager.GetPosByDensity(0.0f, 0.0f);
-        CannonInfo ci = ((Component)PoolManagerUtility.Spawn(string.Empty, PrefabProvider.Instance.GetPrefabObject("cannon"), cenPos, Quaternion.identity, cannonAnchor)).GetComponent<CannonInfo>();
+        Vector3 cenPos = cManager.GetPosByDensity(0.0f, 0.0f);
+        CannonInfo ci = PoolManagerUtility.Spawn(string.Empty, PrefabProvider.Instance.GetPrefabObject("cannon"), cenPos, Quaternion.identity, cannonAnchor).GetComponent<CannonInfo>();
         ci.transform.localScale = Vector3.one;
         defenseCannonList.Add(ci);
         CatCrowdManager.Instance.SummonCat(10, cenPos, new Vector3(2, 1, 0), 2f, 5f);

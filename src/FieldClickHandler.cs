@@ -29,7 +29,7 @@ public class FieldClickHandler : MonoBehaviour {
 				if(UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
 					return;
 				
-				Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				Collider2D thisCollider = Physics2D.OverlapPoint(mousePos);
 				// A press on a collider arms a tap and a press on empty space arms a drag, never
 				// both for the same press.
@@ -41,7 +41,7 @@ public class FieldClickHandler : MonoBehaviour {
 					tourchEmptyAreaFlag = true;
 				}
 			} else if(Input.GetMouseButton(0) && tourchEmptyAreaFlag) {
-				Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				if(MainCamControl.Instance != null)
 					MainCamControl.Instance.MoveCam(oldDragPos.x-mousePos.x);
 				oldDragPos = mousePos;
@@ -55,7 +55,7 @@ public class FieldClickHandler : MonoBehaviour {
 					if(UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
 						return;
 					
-					Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+					Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 					Collider2D thisCollider = Physics2D.OverlapPoint(mousePos);
 					// The tap fires only if the release is over the same object that was pressed,
 					// so sliding off it cancels the tap.
@@ -75,7 +75,7 @@ public class FieldClickHandler : MonoBehaviour {
 					if(eventSystem.IsPointerOverGameObject(0))
 						return;
 					
-					Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.touches[0].position);
+					Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.touches[0].position);
 					Collider2D thisCollider = Physics2D.OverlapPoint(mousePos);
 					if(thisCollider) {
 						clickObj = thisCollider.gameObject;
@@ -85,7 +85,7 @@ public class FieldClickHandler : MonoBehaviour {
 						tourchEmptyAreaFlag = true;
 					}
 				} else if(Input.touches[0].phase == TouchPhase.Moved && tourchEmptyAreaFlag) {
-					Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.touches[0].position);
+					Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.touches[0].position);
 					if(MainCamControl.Instance != null)
 						MainCamControl.Instance.MoveCam(oldDragPos.x-mousePos.x);
 					oldDragPos = mousePos;
@@ -99,7 +99,7 @@ public class FieldClickHandler : MonoBehaviour {
 						if(eventSystem.IsPointerOverGameObject(0))
 							return;
 						
-						Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.touches[0].position);
+						Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.touches[0].position);
 						Collider2D thisCollider = Physics2D.OverlapPoint(mousePos);
 						if(thisCollider && thisCollider.gameObject == clickObj && Input.touches[0].phase == TouchPhase.Ended) {
 							Selected();
