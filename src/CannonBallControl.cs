@@ -35,10 +35,10 @@ public class CannonBallControl : MonoBehaviour {
 			if(movePercent < 0.5f) {
 				val = 2*movePercent*1.8f;
 			} else {
-				val = Mathf.Sin(movePercent*3.1415927f)*1.8f;
+				val = Mathf.Sin(movePercent*Mathf.PI)*1.8f;
 			}
 			return val;
-		} else return Mathf.Sin(movePercent*3.1415927f)*parabola;
+		} else return Mathf.Sin(movePercent*Mathf.PI)*parabola;
 	}
 
 	void Update() {

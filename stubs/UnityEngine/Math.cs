@@ -139,6 +139,7 @@ namespace UnityEngine
 
     public struct Mathf
     {
+        public const float PI = (float)Math.PI;
 
         public static int Min(int a, int b) => a < b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
