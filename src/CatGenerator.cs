@@ -38,7 +38,7 @@ public class CatGenerator : MonoBehaviour
         DataClass.Instance.userData.OnCatGenChange.OnAction += ResetDeltaCat;
         isStart = true;
         ResetDeltaCat();
-        StartCoroutine(DoSomething(1f));
+        StartCoroutine(PayCatReward(1f));
     }
     public void StopCatGen()
     {
@@ -106,7 +106,7 @@ public class CatGenerator : MonoBehaviour
 
         
     }
-    IEnumerator DoSomething(float someParameter)
+    IEnumerator PayCatReward(float interval)
     {
         if (catReward == null)
         {
@@ -120,7 +120,7 @@ public class CatGenerator : MonoBehaviour
             // without restarting the loop.
             catReward.Amount = deltaCat;
             DataClass.Instance.userData.AddCost(catReward);
-            yield return new WaitForSeconds(someParameter);
+            yield return new WaitForSeconds(interval);
         }
     }
 

@@ -47,12 +47,12 @@ public class QuestButton : MonoBehaviour {
 	}
 	
 	public void UpdateUpgradableMark() {
-		UserData old = DataClass.Instance.userData;
+		UserData ud = DataClass.Instance.userData;
 		// Returns quietly when this quest has no level entry. SetDisplay, by contrast, indexes
 		// questLevel[qd.id] directly.
-		if (old.questLevel == null || old.questLevel.ContainsKey(qd.id) == false)
+		if (ud.questLevel == null || ud.questLevel.ContainsKey(qd.id) == false)
 			return;
-		upgradableMark.SetActive( DataClass.Instance.userData.IsExistCost( qd.Cost( (int)old.questLevel[qd.id] ) ) );
+		upgradableMark.SetActive( DataClass.Instance.userData.IsExistCost( qd.Cost( (int)ud.questLevel[qd.id] ) ) );
 	}
 
 	void OnEnable() {
@@ -120,24 +120,24 @@ public class QuestButton : MonoBehaviour {
 	}
 
 	void SetDisplay() {
-		UserData old = DataClass.Instance.userData;
+		UserData ud = DataClass.Instance.userData;
 		icon.sprite = qd.icon;
-		nameText.text = string.Format("{0} <color=yellow>LV {1}</color>", Localization.Get(qd.name), old.questLevel [qd.id]);
+		nameText.text = string.Format("{0} <color=yellow>LV {1}</color>", Localization.Get(qd.name), ud.questLevel [qd.id]);
 		timeText.text = string.Format("{0} <color=yellow>{1}</color>{2}", Localization.Get ("time"), qd.TIME, Localization.Get ("sec"));
         // Reward is shown for at least level 1, so a quest that has not started previews its
         // first-level reward.
-        rewardText.text = qd.GetLvRewardAmountBoosted(Mathf.Max(1, (int)old.questLevel[qd.id])).SizedString(6);
+        rewardText.text = qd.GetLvRewardAmountBoosted(Mathf.Max(1, (int)ud.questLevel[qd.id])).SizedString(6);
 		
-		if ((int)old.questLevel [qd.id] == 0) {
+		if ((int)ud.questLevel [qd.id] == 0) {
 			timeAnchor.SetActive (false);
 			buttonTab.TabSelect (0);
 			icon.color = new Vector4(.3f, .3f, .3f, 1f);
-			startCostControl.CostDouble = qd.Cost( (int)old.questLevel [qd.id] );
+			startCostControl.CostDouble = qd.Cost( (int)ud.questLevel [qd.id] );
 		} else {
 			timeAnchor.SetActive (true);
 			buttonTab.TabSelect (1);
 			icon.color = new Vector4(1f, 1f, 1f, 1f);
-			levelupCostControl.CostDouble = qd.Cost( (int)old.questLevel [qd.id] );
+			levelupCostControl.CostDouble = qd.Cost( (int)ud.questLevel [qd.id] );
 		}
 
 		UpdateUpgradableMark();
@@ -159,9 +159,9 @@ public class QuestButton : MonoBehaviour {
 	}
 
 	public void ButtonAct_Levelup() {
-		UserData old = DataClass.Instance.userData;
+		UserData ud = DataClass.Instance.userData;
 		// Quests other than quest001 stay locked until tipCount exceeds 3.
-		if (qd.id != "quest001" && old.tipCount <= 3) {
+		if (qd.id != "quest001" && ud.tipCount <= 3) {
 			UIMsg.Instance.PopNoMsg( Localization.Get("newspaper"), transform as RectTransform );
 			ButtonAct_Exit();
 			return;
@@ -178,7 +178,7 @@ public class QuestButton : MonoBehaviour {
 			DCUtility.soundPopAtOrigin ("cat" + UnityEngine.Random.Range (0, 4), false);
 			// After a successful Levelup, level 1 means the quest was just started rather than
 			// upgraded.
-			if ((int)old.questLevel [qd.id] == 1) {
+			if ((int)ud.questLevel [qd.id] == 1) {
 				CheckQuestComic();
 				UIMsg.Instance.PopOkMsg( Localization.Get("startAlba"), transform as RectTransform );
 			}
@@ -194,17 +194,17 @@ public class QuestButton : MonoBehaviour {
 	}
 
 	private void CheckQuestComic() {
-		UserData old = DataClass.Instance.userData;
+		UserData ud = DataClass.Instance.userData;
 		int cnt = 0;
 		for (int i=0; i<QuestData.list.Count; i++) {
-			if ((int)old.questLevel [QuestData.list [i].id] > 0)
+			if ((int)ud.questLevel [QuestData.list [i].id] > 0)
 				cnt++;
 		}
 		// Every 5th started quest opens story note "s-a-NN", where NN = count/5. Example: 10
 		// started quests gives "s-a-02". It opens only while that flag is still below 0.
 		if (cnt > 0 && cnt % 5 == 0) {
 			int step = cnt / 5;
-			if (old.GetFlag ("s-a-" + string.Format ("{0:00}", step)) < 0)
+			if (ud.GetFlag ("s-a-" + string.Format ("{0:00}", step)) < 0)
 				GameObjectProvider.Instance.StartupObject ("storyNote", "s-a-" + string.Format ("{0:00}", step));
 		}
 	}
